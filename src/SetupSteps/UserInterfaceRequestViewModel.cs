@@ -3,7 +3,6 @@ using System.Windows.Input;
 
 using Interfaces;
 using Interfaces.Core;
-using Interfaces.Services;
 using Interfaces.ViewModels;
 
 using ViewModels.Base;
