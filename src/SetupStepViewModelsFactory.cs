@@ -77,7 +77,7 @@ namespace ViewModels
 
         public ISetupStepViewModel CreateDriverSetupWarningNoteViewModel(IWizardRouter router, ISetupConfig setupConfig)
         {
-            return new DriverSetupWarningNoteViewModel(setupConfig, router);
+            return new DriverSetupWarningNoteViewModel(setupConfig, _platformConfiguration.Value, router);
         }
 
         public ISetupStepViewModel CreateUiInstallationViewModel(IWizardRouter router, ISetupConfig setupConfig)

@@ -1,5 +1,6 @@
 using Interfaces;
 using Interfaces.Core;
+using Interfaces.Core.Platform;
 using Interfaces.ViewModels;
 using System.ComponentModel;
 using System.Windows.Input;
@@ -17,11 +18,13 @@ namespace ViewModels.SetupSteps
 
         private readonly ISetupConfig _setupConfig;
         private readonly IWizardRouter _router;
+        private readonly IPlatformConfiguration _platformConfiguration;
 
-        public DriverSetupWarningNoteViewModel(ISetupConfig setupConfig,  IWizardRouter router)
+        public DriverSetupWarningNoteViewModel(ISetupConfig setupConfig, IPlatformConfiguration platformConfiguration, IWizardRouter router)
         {
             _setupConfig = setupConfig;
             _router = router;
+            _platformConfiguration = platformConfiguration;
 
             NextCommand = new RelayCommand(() => _router.MoveToStep(_router.UiInstallationViewModel));
             BackCommand = new RelayCommand(Back);
@@ -34,13 +37,14 @@ namespace ViewModels.SetupSteps
         public ICommand CancelCommand { get; }
 
         /// <summary>
-        /// RAID or AHCI as the configured mode means the mode choice step was shown, so Back
-        /// returns there. VMD and RST modes came straight from the licence step. An AHCI mode set
-        /// automatically, without a RAID switch, also returns to the choice step.
+        /// RAID, or AHCI on a platform with a RAID switch, means the mode choice step was shown, so
+        /// Back returns there. VMD and RST modes, and an AHCI mode set automatically without a RAID
+        /// switch, came straight from the licence step, so Back returns to it.
         /// </summary>
         private void Back()
         {
-            if (_setupConfig.ConfiguredMode == SetupMode.RAID || _setupConfig.ConfiguredMode == SetupMode.AHCI)
+            if (_setupConfig.ConfiguredMode == SetupMode.RAID ||
+                (_setupConfig.ConfiguredMode == SetupMode.AHCI && _platformConfiguration.IsRaidSwitchAvailable))
             {
                 _router.MoveToStep(_router.ModeChooseStepViewModel);
                 return;
