@@ -52,7 +52,7 @@ namespace Setup
             }
             else if ((name == "Yes" || name == "No") && !_mainViewModel.IsCloseDialogOpened)
             {
-                _output.WriteLine($"Refused: no prompt is open.");
+                _output.WriteLine("Refused: no prompt is open.");
             }
             else
             {
