@@ -234,8 +234,10 @@ namespace Tests
             var wizard = new Wizard($"{NeedsReboot} RestartSystem={restartSystem}", ToInterfaceStep);
             wizard.Config.ConfiguredMode = SetupMode.Reinstall;
             var shownBefore = wizard.Shown.Count;
+            var printedBefore = wizard.Output.ToString().Length;
 
             wizard.Do("Next Close");
+            Assert.Contains("IsNextEnabled: False", wizard.Output.ToString().Substring(printedBefore));
             Assert.Equal(new[] { "RestartToSafeModeDataTemplate" }, wizard.Shown.Skip(shownBefore).Select(step => step.DataTemplate));
             Assert.Contains("Refused: Close is disabled.", wizard.Output.ToString());
 

@@ -24,6 +24,7 @@ namespace ViewModels.SetupSteps
         /// The interface option starts checked, so it is installed unless the user opts out.
         /// </summary>
         private bool? _isUIInstallationChecked = true;
+        private bool _isNextEnabled = true;
 
         public UserInterfaceRequestViewModel(ISetupModel setupModel, ISetupConfig setupConfig, IWizardRouter router)
         {
@@ -50,6 +51,19 @@ namespace ViewModels.SetupSteps
             }
         }
 
+        public bool IsNextEnabled
+        {
+            get => _isNextEnabled;
+            private set
+            {
+                if (_isNextEnabled != value)
+                {
+                    _isNextEnabled = value;
+                    OnPropertyChanged(nameof(IsNextEnabled));
+                }
+            }
+        }
+
         public ICommand NextCommand { get; private set; }
 
         public ICommand BackCommand { get; private set; }
@@ -63,9 +77,11 @@ namespace ViewModels.SetupSteps
             _setupConfig.IsUiInstallationScheduled = IsUiInstallationChecked == true;
 
             // Reinstall skips the progress step and stays here while setup runs. After setup, the
-            // router is given the restart-to-safe-mode step.
+            // router is given the restart-to-safe-mode step. Next is disabled while it runs, so a
+            // second click cannot start another setup.
             if (_setupConfig.ConfiguredMode == SetupMode.Reinstall)
             {
+                IsNextEnabled = false;
                 await _router.AfterSetup(_setupModel.RunSetup(_setupConfig), _router.RestartToSafeModeViewModel);
             }
             else
