@@ -140,7 +140,12 @@ namespace ViewModels
         
         private void MoveToWarning(bool needReboot, System.Collections.Generic.IEnumerable<InternalErrorCode> warnings)
         {
-            MoveToStep(_stepsFactory.CreateSetupWarningsViewModel(this, needReboot, warnings));
+            var warningsStep = _stepsFactory.CreateSetupWarningsViewModel(this, needReboot, warnings);
+            // With no template left after filtering, the step has already moved on to a finish step.
+            if (!_errorCodesHandler.GetFilteredWarningsDataTemplates(warnings).IsEmpty())
+            {
+                MoveToStep(warningsStep);
+            }
         }
 
         private void MoveToErrorStep(System.Collections.Generic.IEnumerable<InternalErrorCode> codes)
