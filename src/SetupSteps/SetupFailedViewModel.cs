@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Input;
-using ErrorCodesHandler = Interfaces.IErrorCodesHandler;
+using Interfaces;
 using ViewModels.Base;
 using WindowsError = Interfaces.Core.SystemApi.WindowsError;
 using SetupRST.Tools;
@@ -25,7 +25,7 @@ namespace ViewModels.SetupSteps
         public SetupFailedViewModel(
             ILogger logger,
             Exception exception,
-            ErrorCodesHandler errorCodesHandler,
+            IErrorCodesHandler errorCodesHandler,
             Action cancelAction)
         {
             // Both dependencies are checked up front, because the logger supplies the log path and
@@ -42,7 +42,7 @@ namespace ViewModels.SetupSteps
         public SetupFailedViewModel(
             ILogger logger,
             IEnumerable<InternalErrorCode> errorCodes,
-            ErrorCodesHandler errorCodesHandler,
+            IErrorCodesHandler errorCodesHandler,
             Action cancelAction)
         {
             logger.ThrowOnNull(nameof(logger));
@@ -62,7 +62,7 @@ namespace ViewModels.SetupSteps
         public ICommand QuitCommand { get; }
 
         private IEnumerable<string> GetErrorMessages(
-            ErrorCodesHandler errorCodesHandler,
+            IErrorCodesHandler errorCodesHandler,
             IEnumerable<InternalErrorCode> errors)
         {
             var errorMessages = new List<string>();
@@ -78,7 +78,7 @@ namespace ViewModels.SetupSteps
         }
 
         private IEnumerable<string> GetErrorMessages(
-           ErrorCodesHandler errorCodesHandler,
+           IErrorCodesHandler errorCodesHandler,
            Exception exception)
         {
             var errorMessages = new List<string>();
