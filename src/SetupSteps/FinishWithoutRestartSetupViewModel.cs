@@ -22,7 +22,7 @@ namespace ViewModels.SetupSteps
             CloseReason.ShouldPromptOpened = false;
             CloseReason.CloseRetCode = WindowsError.ERROR_SUCCESS;
 
-            OkCommand = new RelayCommand(_router.Close);;
+            OkCommand = new RelayCommand(_router.Close);
         }
 
         public string DataTemplate => _dataTemplate;
